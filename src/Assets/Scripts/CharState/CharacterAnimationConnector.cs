@@ -28,12 +28,12 @@ namespace Assets.Scripts.CharState
 
         private CharacterState GetIdleState
         {
-            get { return _controller.IsSittingNow ? CharacterState.IdleSit : CharacterState.Idle; }
+            get { return _controller.IsSittingNow ? CharacterState.Sit : CharacterState.Idle; }
         }
 
         private CharacterState GetShootState
         {
-            get { return _controller.IsSittingNow ? CharacterState.ShootSit : CharacterState.Shoot; }
+            get { return _controller.IsSittingNow ? CharacterState.SitShoot : CharacterState.Shoot; }
         }
 
         void Update()
