@@ -199,9 +199,11 @@ namespace Example
             GameObject go = Make(name);
             go.layer = LayerMask.NameToLayer(layer);
             go.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
+            // The pivot stands half a unit above the ground check, as Ladder's reckoning of the feet
+            // expects.
             BoxCollider stand = Box(go, new Vector3(0.8f, 1.8f, 0.8f), false);
+            stand.center = new Vector3(0f, 0.45f, 0f);
             BoxCollider sit = Box(go, new Vector3(0.8f, 0.9f, 0.8f), false);
-            sit.center = new Vector3(0f, -0.45f, 0f);
             sit.enabled = false;
             GameObject visual = Make("Visual", go);
             foreach (CharacterState state in states)
@@ -218,18 +220,20 @@ namespace Example
             // visual part away.
             TController controller = go.AddComponent<TController>();
             Damagable damagable = go.AddComponent<Damagable>();
+            // The connector picks the muzzle and blocks shots in the air before the shooting
+            // controller's Update asks for a shot.
+            go.AddComponent<CharacterAnimationConnector>().Set("_runAnimThreshold", 0.5f);
             go.AddComponent<TShooting>()
                 .Set("_bulletPrefab", bullet)
-                .Set("_tipTransform", Make("Muzzle", go, new Vector3(0.6f, 0.4f, 0f)).transform)
-                .Set("_sitTipTransform", Make("MuzzleSit", go, new Vector3(0.6f, -0.2f, 0f)).transform)
+                .Set("_tipTransform", Make("Muzzle", go, new Vector3(0.6f, 0.9f, 0f)).transform)
+                .Set("_sitTipTransform", Make("MuzzleSit", go, new Vector3(0.6f, 0.3f, 0f)).transform)
                 .Set("_cooldown", 0.3f);
             go.AddComponent<CharacterAnimator>().Set("_rotationSpeed", 1000f);
-            go.AddComponent<CharacterAnimationConnector>().Set("_runAnimThreshold", 0.5f);
             go.AddComponent<DeathProcessor>();
             CyllinderMapper mapper = go.AddComponent<CyllinderMapper>();
-            controller.Set("_visualPart", visual.transform).Set("_standCollider", stand).Set("_sitCollider", sit)
+            controller.Set("_moveForce", 60f).Set("_visualPart", visual.transform).Set("_standCollider", stand).Set("_sitCollider", sit)
                 .Set("_obstaclesLayerMaks", (LayerMask)(1 << LayerMask.NameToLayer(Layers.Ground)))
-                .Set("_groundCheck", Make("GroundCheck", go, new Vector3(0f, -1f, 0f)).transform);
+                .Set("_groundCheck", Make("GroundCheck", go, new Vector3(0f, -0.5f, 0f)).transform);
             damagable.Set("_maxHealth", health).Set("_cyllinderMapper", mapper);
             return go;
         }
@@ -238,7 +242,7 @@ namespace Example
         {
             GameObject player = BuildCharacter<PlayerController, ShootingControllerPlayer>("Player", Layers.Player, 5, _playerStates, Resources.Load<GameObject>("Prefabs/Bullet"));
             player.tag = Tags.Player;
-            player.transform.position = new Vector3(5f, 1.5f, 0f);
+            player.transform.position = new Vector3(5f, 1f, 0f);
             player.AddComponent<PlayerExclamations>();
             player.GetComponent<PlayerController>().Set("_cyllinder", player.GetComponent<CyllinderMapper>());
             return player;
@@ -290,7 +294,7 @@ namespace Example
             {
                 CharacterState.Idle, CharacterState.Run, CharacterState.Shoot, CharacterState.Sit, CharacterState.SitShoot,
             }, bullet);
-            enemy.GetComponent<SimpleAIController>().Set("_maxSpeed", 1f).Set("_moveForce", 60f);
+            enemy.GetComponent<SimpleAIController>().Set("_maxSpeed", 0.8f);
             enemy.GetComponent<Damagable>().Set("_killEffect", Effect("KillEffect", 0.5f));
             enemy.AddComponent<EnemyDetection>()
                 .Set("_alarmSign", Sign(enemy.transform.Find("Visual").gameObject, "Alarm", 3f, false))
@@ -358,11 +362,11 @@ namespace Example
             Solid("Ground", physics, new Vector3(PlatformLength / 2f, -0.5f, 0f), new Vector3(PlatformLength + 2f, 1f, 4f))
                 .AddComponent<BoxColliderDebugView>();
             Solid("Crate", physics, new Vector3(12f, 0.5f, 0f), new Vector3(1f, 1f, 2f));
-            Solid("Ledge", physics, new Vector3(42.3f, 4.25f, 0f), new Vector3(4.6f, 0.5f, 2f));
-            GameObject ladder = Make("Ladder", physics, new Vector3(45f, 2.25f, 0f));
+            Solid("Ledge", physics, new Vector3(42.75f, 4.25f, 0f), new Vector3(5.5f, 0.5f, 2f));
+            GameObject ladder = Make("Ladder", physics, new Vector3(45f, 2.5f, 0f));
             ladder.transform.localRotation = Quaternion.Euler(0f, 180f, 0f);
-            Box(ladder, new Vector3(1f, 4.5f, 1f), true);
-            ladder.AddComponent<Ladder>().Set("_speed", 3f);
+            Box(ladder, new Vector3(1f, 5f, 1f), true);
+            ladder.AddComponent<Ladder>().Set("_speed", 2.9f);
 
             GameObject enemies = Make("Enemies", physics);
             SpawnPointDispatcher dispatcher = enemies.AddComponent<SpawnPointDispatcher>();

@@ -1,0 +1,40 @@
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class DevelopmentTests : SceneTest
+    {
+        private static bool PiecesShown(string location)
+        {
+            return Location(location).transform.Find("Piece0").gameObject.activeSelf;
+        }
+
+        [Fact]
+        public void TestSceneCyclesTheLocationsAndTheHelpersCarryTheirSettings()
+        {
+            Run("1");
+            Assert.Contains("Press F5 to run script transition", Output);
+            Assert.Equal(Color.green, Find<DebugGizmos>().color);
+            Assert.Equal(1f, Find<DebugGizmos>().radius);
+            Run("10");
+            Assert.Equal(Color.magenta, Find<BoxColliderDebugView>().Color);
+
+            Application.LoadLevel("Test");
+            Run("2");
+            Assert.True(PiecesShown("lighthouse_1"));
+            Assert.False(PiecesShown("lighthouse_2"));
+            Run("switch");
+            Run("59");
+            Assert.False(PiecesShown("lighthouse_2"));
+            Run("2");
+            Assert.True(PiecesShown("lighthouse_2"));
+            Run("20");
+            Assert.False(PiecesShown("lighthouse_1"));
+            Run("120");
+            Run("switch");
+            Run("70");
+            Assert.True(PiecesShown("lighthouse_1"));
+        }
+    }
+}
