@@ -68,6 +68,7 @@ namespace Example
 
         private static void Build(bool test)
         {
+            Physics.IgnoreLayerCollision(LayerMask.NameToLayer(Layers.EnemyBullet), LayerMask.NameToLayer(Layers.Enemy));
             _alarmClip = new AnimationClip { name = "alarm", length = 0.5f };
             Resources.Add("Landing", new AnimationClip { name = "Landing", length = 2f });
             Resources.Add("TakeOff", new AnimationClip { name = "TakeOff", length = 2f });

@@ -98,7 +98,8 @@ namespace Example
 
         /// <summary>
         /// Frame, player position in the plane and on the cylinder, health, animator state, enemies,
-        /// location motion, dialogue on show, fade, music, full screen and listener volume.
+        /// location motion, dialogue on show, fade, music, death screen, full screen and listener
+        /// volume.
         /// </summary>
         public static string Status()
         {
@@ -143,6 +144,8 @@ namespace Example
                 }
             }
             text.Append(" | music " + music);
+            DeathScreen death = Object.FindObjectOfType<DeathScreen>();
+            text.Append(" | death screen " + (death != null && Engine.Get<GameObject>(death, "_deathScreen").activeSelf ? "shown" : "hidden"));
             text.Append(" | full screen " + (Screen.fullScreen ? "on" : "off"));
             text.Append(" | volume " + AudioListener.volume);
             return text.ToString();

@@ -269,6 +269,7 @@ namespace UnityEngine
         internal const float Friction = 0.6f;
         private const int DefaultRaycastLayers = ~(1 << 2);
         private static readonly HashSet<Tuple<Collider, Collider>> _ignored = new HashSet<Tuple<Collider, Collider>>();
+        private static readonly HashSet<Tuple<int, int>> _ignoredLayers = new HashSet<Tuple<int, int>>();
         private static HashSet<Tuple<Collider, Collider>> _touching = new HashSet<Tuple<Collider, Collider>>();
 
         public static void IgnoreCollision(Collider collider1, Collider collider2)
@@ -277,11 +278,25 @@ namespace UnityEngine
             _ignored.Add(Tuple.Create(collider2, collider1));
         }
 
+        /// <summary>
+        /// host: the project's layer collision settings; colliders on these two layers never meet.
+        /// </summary>
+        public static void IgnoreLayerCollision(int layer1, int layer2)
+        {
+            _ignoredLayers.Add(Tuple.Create(layer1, layer2));
+            _ignoredLayers.Add(Tuple.Create(layer2, layer1));
+        }
+
+        private static bool IsIgnored(Collider a, Collider b)
+        {
+            return _ignored.Contains(Tuple.Create(a, b)) || _ignoredLayers.Contains(Tuple.Create(a.gameObject.layer, b.gameObject.layer));
+        }
+
         internal static bool IsIgnored(Collider collider, Collider[] others)
         {
             foreach (Collider other in others)
             {
-                if (_ignored.Contains(Tuple.Create(collider, other)))
+                if (IsIgnored(collider, other))
                 {
                     return true;
                 }
@@ -394,7 +409,7 @@ namespace UnityEngine
                 {
                     Collider a = all[i], b = all[j];
                     if ((a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject
-                        && !_ignored.Contains(Tuple.Create(a, b)) && a.bounds.Overlaps(b.bounds))
+                        && !IsIgnored(a, b) && a.bounds.Overlaps(b.bounds))
                     {
                         touching.Add(Tuple.Create(a, b));
                     }
