@@ -5,11 +5,6 @@ namespace Tests
 {
     public class DevelopmentTests : SceneTest
     {
-        private static bool PiecesShown(string location)
-        {
-            return Location(location).transform.Find("Piece0").gameObject.activeSelf;
-        }
-
         [Fact]
         public void TestSceneCyclesTheLocationsAndTheHelpersCarryTheirSettings()
         {

@@ -6,11 +6,6 @@ namespace Tests
 {
     public class LocationTests : SceneTest
     {
-        private static bool PiecesShown(string location)
-        {
-            return Location(location).transform.Find("Piece0").gameObject.activeSelf;
-        }
-
         private static string Music
         {
             get { return All<AudioSource>().Single(s => s.name.Contains("Music") && s.isPlaying).name; }

@@ -86,6 +86,15 @@ namespace Tests
         }
 
         /// <summary>
+        /// Whether a location's first visual piece is on show, as it is from its landing until its
+        /// take-off ends.
+        /// </summary>
+        protected static bool PiecesShown(string location)
+        {
+            return Location(location).transform.Find("Piece0").gameObject.activeSelf;
+        }
+
+        /// <summary>
         /// Tears the scene down, so that OnDestroy runs within the test, and checks the error lines.
         /// </summary>
         public void Dispose()
