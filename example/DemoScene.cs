@@ -70,8 +70,12 @@ namespace Example
         {
             Physics.IgnoreLayerCollision(LayerMask.NameToLayer(Layers.EnemyBullet), LayerMask.NameToLayer(Layers.Enemy));
             _alarmClip = new AnimationClip { name = "alarm", length = 0.5f };
-            Resources.Add("Landing", new AnimationClip { name = "Landing", length = 2f });
-            Resources.Add("TakeOff", new AnimationClip { name = "TakeOff", length = 2f });
+            var landing = new AnimationClip { name = "Landing", length = 2f };
+            landing.SetCurve("", typeof(VerticalAnimation), "verticalPosition", AnimationCurve.Linear(0f, 20f, landing.length, 0f));
+            Resources.Add("Landing", landing);
+            var takeOff = new AnimationClip { name = "TakeOff", length = 2f };
+            takeOff.SetCurve("", typeof(VerticalAnimation), "verticalPosition", AnimationCurve.Linear(0f, 0f, takeOff.length, 20f));
+            Resources.Add("TakeOff", takeOff);
 
             GameObject camera = Make("Main Camera", null, new Vector3(0f, 5f, 25f));
             camera.tag = "MainCamera";

@@ -37,7 +37,8 @@ namespace Example
         /// <summary>
         /// "[N] [left|right|up|down|jump|fire|climb|descent|space ...]" runs N frames with the axes
         /// held and the buttons pressed on the first; "restart", "fullscreen", "sound off", "sound
-        /// on" and, in the "Test" scene, "switch" press the UI's buttons. Returns the status line.
+        /// on" and, in the "Test" scene, "switch" press the UI's buttons, where the scene has them.
+        /// Returns the status line.
         /// </summary>
         public static string Run(string line)
         {
@@ -46,20 +47,17 @@ namespace Example
             switch (command)
             {
                 case "restart":
-                    Object.FindObjectOfType<DeathScreen>().Restart();
-                    return Status();
+                    // The click's frame ends with the reload, and the rebuilt scene's first frame
+                    // runs before the line is printed.
+                    return Click<DeathScreen>(command, screen => { screen.Restart(); Step(1); });
                 case "fullscreen":
-                    Object.FindObjectOfType<FullScreenSwitcher>().Fullscreen();
-                    return Status();
+                    return Click<FullScreenSwitcher>(command, button => button.Fullscreen());
                 case "sound off":
-                    Object.FindObjectOfType<SoundSwitcher>().DisableSound();
-                    return Status();
+                    return Click<SoundSwitcher>(command, button => button.DisableSound());
                 case "sound on":
-                    Object.FindObjectOfType<SoundSwitcher>().EnableSound();
-                    return Status();
+                    return Click<SoundSwitcher>(command, button => button.EnableSound());
                 case "switch":
-                    Object.FindObjectOfType<TestLevelSwitcher>().Switch();
-                    return Status();
+                    return Click<TestLevelSwitcher>(command, button => button.Switch());
             }
             int frames = 1;
             float horizontal = 0f, vertical = 0f;
@@ -86,13 +84,32 @@ namespace Example
             }
             Input.SetAxis("Horizontal", horizontal);
             Input.SetAxis("Vertical", vertical);
+            Step(frames);
+            Input.SetAxis("Horizontal", 0f);
+            Input.SetAxis("Vertical", 0f);
+            return Status();
+        }
+
+        private static void Step(int frames)
+        {
             for (int i = 0; i < frames; i++)
             {
                 Engine.Step();
                 Frame++;
             }
-            Input.SetAxis("Horizontal", 0f);
-            Input.SetAxis("Vertical", 0f);
+        }
+
+        /// <summary>
+        /// Clicks the scene's button of this type, or answers that the scene has none.
+        /// </summary>
+        private static string Click<T>(string command, Action<T> click) where T : Object
+        {
+            T button = Object.FindObjectOfType<T>();
+            if (button == null)
+            {
+                return "unknown command: " + command;
+            }
+            click(button);
             return Status();
         }
 

@@ -14,9 +14,10 @@ namespace Tests
             Assert.Equal(1f, Find<DebugGizmos>().radius);
             Run("10");
             Assert.Equal(Color.magenta, Find<BoxColliderDebugView>().Color);
+            Assert.Equal("unknown command: switch", Run("switch"));
 
             Application.LoadLevel("Test");
-            Run("2");
+            Run("150");
             Assert.True(PiecesShown("lighthouse_1"));
             Assert.False(PiecesShown("lighthouse_2"));
             Run("switch");
@@ -30,6 +31,7 @@ namespace Tests
             Run("switch");
             Run("70");
             Assert.True(PiecesShown("lighthouse_1"));
+            Assert.InRange(Location("lighthouse_1").transform.Find("Piece0").position.y, 10f, 19.9f);
         }
     }
 }

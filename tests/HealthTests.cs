@@ -45,8 +45,7 @@ namespace Tests
             Assert.True(panel.activeSelf);
 
             LevelAnim.Direction = 1;
-            Run("restart");
-            Run("1");
+            Assert.Contains("| hp 5 |", Run("restart"));
             Assert.True(panel == null);
             Assert.Equal(0, LevelAnim.Direction);
             Assert.Equal(5, Player.GetComponent<Damagable>().Health);

@@ -11,6 +11,18 @@ namespace Tests
             get { return All<AudioSource>().Single(s => s.name.Contains("Music") && s.isPlaying).name; }
         }
 
+        /// <summary>
+        /// Fails unless every piece of the location stands between the bounds and, for order 1 (or
+        /// -1), each piece stands higher (or lower) than the one before it.
+        /// </summary>
+        private static void AssertHeights(string location, int order, float low, float high)
+        {
+            float[] y = Enumerable.Range(0, 3).Select(i => Location(location).transform.Find("Piece" + i).position.y).ToArray();
+            string heights = string.Join(" ", y);
+            Assert.True(y.All(h => h >= low && h <= high), heights);
+            Assert.True(order == 0 || (order * (y[1] - y[0]) > 0f && order * (y[2] - y[1]) > 0f), heights);
+        }
+
         [Fact]
         public void StartLocationLandsAndAnArmedTriggerTakesThePlayerToTheNext()
         {
@@ -21,7 +33,7 @@ namespace Tests
             Assert.Equal("Music_1", Music);
             Run("10");
             Assert.True(Location("lighthouse_1").transform.Find("physics").gameObject.activeSelf);
-            Assert.Equal(20f, Location("lighthouse_1").transform.Find("Piece0").position.y);
+            AssertHeights("lighthouse_1", 1, 0.1f, 19.9f);
             Assert.NotEmpty(All<Assets.Scripts.Character.SimpleAIController>());
             Run("30");
             Assert.False(LevelAnim.InProgress);
@@ -29,6 +41,7 @@ namespace Tests
             Run("210");
             Run("space");
             Run("120");
+            AssertHeights("lighthouse_1", 0, 0f, 0f);
 
             Place(Player, 49f);
             Run("5");
@@ -39,6 +52,7 @@ namespace Tests
             Assert.False(trigger.enabled);
             Assert.Equal(1, LevelAnim.Direction);
             float x = Player.transform.position.x;
+            AssertHeights("lighthouse_1", -1, 0.1f, 19.9f);
             Run("20 left");
             Assert.True(Player.transform.position.x > x + 0.2f, "x " + x + " -> " + Player.transform.position.x);
             Run("40");

@@ -1,18 +1,75 @@
-// Stands in for the Unity engine so that the scripts in src/ run here: legacy clips with their timing, and the animator's flags.
+// Stands in for the Unity engine so that the scripts in src/ run here: legacy clips with their timing and curves, and the animator's flags.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     /// <summary>
-    /// A clip with a name and a length and no curves.
+    /// A straight line between two keys, held at the nearer key outside them.
+    /// </summary>
+    public sealed class AnimationCurve
+    {
+        private float _timeStart;
+        private float _valueStart;
+        private float _timeEnd;
+        private float _valueEnd;
+
+        public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
+        {
+            return new AnimationCurve { _timeStart = timeStart, _valueStart = valueStart, _timeEnd = timeEnd, _valueEnd = valueEnd };
+        }
+
+        public float Evaluate(float time)
+        {
+            return _timeEnd > _timeStart ? Mathf.Lerp(_valueStart, _valueEnd, (time - _timeStart) / (_timeEnd - _timeStart)) : _valueEnd;
+        }
+    }
+
+    /// <summary>
+    /// A clip with a name, a length and the curves that drive float fields.
     /// </summary>
     public sealed class AnimationClip : Object
     {
+        private readonly List<CurveBinding> _curves = new List<CurveBinding>();
+
         /// <summary>
         /// Seconds; the host sets it.
         /// </summary>
         public float length { get; set; }
+
+        /// <summary>
+        /// The curve drives the float field propertyName of the component of this type on the object
+        /// at relativePath under the animated one ("" is that object itself).
+        /// </summary>
+        public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+        {
+            _curves.Add(new CurveBinding { Path = relativePath, Type = type, Property = propertyName, Curve = curve });
+        }
+
+        /// <summary>
+        /// Writes every curve, evaluated at the time, to its field under the animated object.
+        /// </summary>
+        internal void Sample(Transform animated, float time)
+        {
+            foreach (CurveBinding binding in _curves)
+            {
+                Transform target = binding.Path.Length == 0 ? animated : animated.Find(binding.Path);
+                Component component = target == null ? null : target.gameObject._components.Find(c => binding.Type.IsInstanceOfType(c) && !c._destroyed);
+                if (component != null)
+                {
+                    component.Set(binding.Property, binding.Curve.Evaluate(time));
+                }
+            }
+        }
+
+        private sealed class CurveBinding
+        {
+            public string Path;
+            public Type Type;
+            public string Property;
+            public AnimationCurve Curve;
+        }
     }
 
     public enum AnimationCullingType
@@ -45,8 +102,9 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Legacy animation: a playing state's time advances by its speed each frame until it leaves
-    /// the clip.
+    /// Legacy animation: a playing state's time advances by its speed each frame, and its clip's
+    /// curves are written at that time, until it leaves the clip; it then writes the values at the
+    /// end it left by, stops and rewinds to the start.
     /// </summary>
     public sealed class Animation : Behaviour, IEnumerable
     {
@@ -151,6 +209,11 @@ namespace UnityEngine
                     {
                         state.time += state.speed * dt;
                         state.Playing = state.time >= 0f && state.time <= state.length;
+                        state.Clip.Sample(animation.transform, Mathf.Clamp(state.time, 0f, state.length));
+                        if (!state.Playing)
+                        {
+                            state.time = 0f;
+                        }
                     }
                 }
             }

@@ -128,10 +128,16 @@ namespace UnityEngine
 
         /// <summary>
         /// Every scene object is destroyed and the level is built again; static fields are left
-        /// alone. Called during a frame, the load happens at its end.
+        /// alone. Called during a frame, the load happens at its end. A level the host has not
+        /// registered is logged as an error and not loaded.
         /// </summary>
         public static void LoadLevel(string name)
         {
+            if (!_levels.ContainsKey(name))
+            {
+                Debug.LogError("Level '" + name + "' couldn't be loaded: it is not in the build");
+                return;
+            }
             _pendingLevel = name;
             if (!Engine.InFrame)
             {
