@@ -66,16 +66,23 @@ namespace Example
             return go;
         }
 
+        /// <summary>
+        /// A two-second clip asset whose curve carries a piece's verticalPosition from one height to
+        /// the other.
+        /// </summary>
+        private static void AddVerticalClip(string name, float from, float to)
+        {
+            var clip = new AnimationClip { name = name, length = 2f };
+            clip.SetCurve("", typeof(VerticalAnimation), "verticalPosition", AnimationCurve.Linear(0f, from, clip.length, to));
+            Resources.Add(name, clip);
+        }
+
         private static void Build(bool test)
         {
             Physics.IgnoreLayerCollision(LayerMask.NameToLayer(Layers.EnemyBullet), LayerMask.NameToLayer(Layers.Enemy));
             _alarmClip = new AnimationClip { name = "alarm", length = 0.5f };
-            var landing = new AnimationClip { name = "Landing", length = 2f };
-            landing.SetCurve("", typeof(VerticalAnimation), "verticalPosition", AnimationCurve.Linear(0f, 20f, landing.length, 0f));
-            Resources.Add("Landing", landing);
-            var takeOff = new AnimationClip { name = "TakeOff", length = 2f };
-            takeOff.SetCurve("", typeof(VerticalAnimation), "verticalPosition", AnimationCurve.Linear(0f, 0f, takeOff.length, 20f));
-            Resources.Add("TakeOff", takeOff);
+            AddVerticalClip("Landing", 20f, 0f);
+            AddVerticalClip("TakeOff", 0f, 20f);
 
             GameObject camera = Make("Main Camera", null, new Vector3(0f, 5f, 25f));
             camera.tag = "MainCamera";

@@ -17,7 +17,8 @@ namespace Tests
         /// </summary>
         private static void AssertHeights(string location, int order, float low, float high)
         {
-            float[] y = Enumerable.Range(0, 3).Select(i => Location(location).transform.Find("Piece" + i).position.y).ToArray();
+            Transform pieces = Location(location).transform;
+            float[] y = Enumerable.Range(0, 3).Select(i => pieces.Find("Piece" + i).position.y).ToArray();
             string heights = string.Join(" ", y);
             Assert.True(y.All(h => h >= low && h <= high), heights);
             Assert.True(order == 0 || (order * (y[1] - y[0]) > 0f && order * (y[2] - y[1]) > 0f), heights);

@@ -55,7 +55,7 @@ namespace UnityEngine
             foreach (CurveBinding binding in _curves)
             {
                 Transform target = binding.Path.Length == 0 ? animated : animated.Find(binding.Path);
-                Component component = target == null ? null : target.gameObject._components.Find(c => binding.Type.IsInstanceOfType(c) && !c._destroyed);
+                Component component = target == null ? null : target.gameObject.GetComponent(binding.Type);
                 if (component != null)
                 {
                     component.Set(binding.Property, binding.Curve.Evaluate(time));

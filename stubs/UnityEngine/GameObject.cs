@@ -55,11 +55,16 @@ namespace UnityEngine
 
         public T GetComponent<T>() where T : Component
         {
+            return (T)GetComponent(typeof(T));
+        }
+
+        internal Component GetComponent(Type type)
+        {
             foreach (Component component in _components)
             {
-                if (component is T && !component._destroyed)
+                if (type.IsInstanceOfType(component) && !component._destroyed)
                 {
-                    return (T)component;
+                    return component;
                 }
             }
             return null;
