@@ -211,8 +211,7 @@ namespace Example
             GameObject go = Make(name);
             go.layer = LayerMask.NameToLayer(layer);
             go.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezePositionZ | RigidbodyConstraints.FreezeRotation;
-            // The pivot stands half a unit above the ground check, as Ladder's reckoning of the feet
-            // expects.
+            // The ground check marks the feet, half a unit below the pivot.
             BoxCollider stand = Box(go, new Vector3(0.8f, 1.8f, 0.8f), false);
             stand.center = new Vector3(0f, 0.45f, 0f);
             BoxCollider sit = Box(go, new Vector3(0.8f, 0.9f, 0.8f), false);

@@ -84,7 +84,7 @@ public class Ladder : MonoBehaviour {
 	}
 
 	private Vector3 GetUserFoots() {
-		return _user.transform.position - _characterController.GroundCheck.localPosition;
+		return _user.transform.position + _characterController.GroundCheck.localPosition;
 	}
 
 	private void TryToMove() {
@@ -108,8 +108,8 @@ public class Ladder : MonoBehaviour {
 		}
 		var distDown = (GetUserFoots() - _downPoint).magnitude;
 		var distUp = (GetUserFoots() - _upPoint).magnitude;
-		// Also exits when the feet are about one unit from an end.
-		if (Mathf.Approximately(distDown, 1f) || Mathf.Approximately(distUp, 1f)) {
+		// Also exits when the feet reach an end.
+		if (distDown < 0.01f || distUp < 0.01f) {
 			ProcessExit();
 		}
 	}

@@ -36,12 +36,13 @@ public class SceneSoundManager : MonoBehaviour
 
     private void Awake()
     {
-        // Set in Awake so other objects can play sounds from their Start. Any other
-        // SceneSoundManager that wakes later replaces this one.
+        // Set in Awake, with the banks, so other objects can play sounds from their Start. Any
+        // other SceneSoundManager that wakes later replaces this one.
         Instance = this;
+        FillBanks();
     }
 
-    private void Start()
+    private void FillBanks()
     {
         _musicBank = new Dictionary<string, AudioSource>();
         _soundBank = new Dictionary<string, AudioSource[]>();

@@ -1,4 +1,5 @@
 using System.Linq;
+using Assets.Scripts.Character;
 using Assets.Scripts.CharState;
 using UnityEngine;
 using Xunit;
@@ -34,8 +35,10 @@ namespace Tests
             Assert.Equal(0f, Mesh(CharacterState.Sit).transform.localRotation.eulerAngles.y);
 
             Run("fire");
-            Run("20");
+            Run("12");
             Assert.Equal(CharacterState.SitShoot, State);
+            Run("30");
+            Assert.Equal(CharacterState.Sit, State);
             Run("10 left");
             Run("10 left");
             Assert.Equal(CharacterState.Run, State);
@@ -43,8 +46,23 @@ namespace Tests
             Assert.Equal(CharacterState.Idle, State);
             Run("60");
             Run("fire");
-            Run("20");
+            Run("12");
             Assert.Equal(CharacterState.Shoot, State);
+            Run("30");
+            Assert.Equal(CharacterState.Idle, State);
+        }
+
+        [Fact]
+        public void AnAIThatCannotShootSittingCannotShootInTheAirEither()
+        {
+            Run("30");
+            var enemy = Find<SimpleAIController>().Set("_isCanShootWhileSitting", false);
+            enemy.GetComponent<Damagable>().Hit(1, Vector3.zero);
+            Run("30");
+            Place(enemy.gameObject, enemy.transform.position.x, 8f);
+            Run("20");
+            Assert.False(enemy.IsGrounded);
+            Assert.True(Engine.Get<bool>(enemy.GetComponent<ShootingControllerAI>(), "IsBlocked"));
         }
 
         [Fact]

@@ -52,14 +52,14 @@ namespace Tests
         }
 
         [Fact]
-        public void CleanUpWithSurvivorsLetsThePointsSpawnAgainAndKillsMustMatchExactly()
+        public void TwoKillsInAFrameStillSpawnAndCleanUpWithSurvivorsLetsThePointsSpawnAgain()
         {
             Run("200");
             var dispatcher = Find<SpawnPointDispatcher>();
             Kill(All<SimpleAIController>()[0]);
             Kill(All<SimpleAIController>()[1]);
             Run("120");
-            Assert.Equal(2, All<SimpleAIController>().Length);
+            Assert.Equal(3, All<SimpleAIController>().Length);
 
             dispatcher.CleanUp();
             Run("1");

@@ -35,6 +35,13 @@ namespace Tests
             Assert.True(Player.GetComponent<PlayerController>().enabled);
             Run("30");
             Assert.InRange(Player.transform.position.y, 4.94f, 4.96f);
+
+            Player.GetComponent<PlayerController>().GroundCheck.localPosition = new Vector3(0f, -0.6f, 0f);
+            Place(Player, 44.8f);
+            Run("30");
+            Run("climb");
+            Run("150 up");
+            Assert.False(OnLadder);
         }
 
         [Fact]

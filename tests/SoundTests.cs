@@ -44,6 +44,10 @@ namespace Tests
             Assert.Equal(1f, AudioListener.volume);
             Run("fullscreen");
             Assert.True(Screen.fullScreen);
+
+            var copy = (GameObject)Object.Instantiate(Find<SceneSoundManager>().gameObject);
+            SceneSoundManager.PlaySound("Radio");
+            Assert.True(copy.transform.Find("Radio").GetComponent<AudioSource>().isPlaying);
         }
 
         [Fact]

@@ -7,7 +7,7 @@ namespace Assets.Scripts.AI
 {
     /// <summary>
     /// Spawns one enemy from the "SimpleEnemy" resource, either on request or after the dispatcher
-    /// reports exactly _killsCount kills.
+    /// reports at least _killsCount kills.
     /// </summary>
     public class SpawnPoint : MonoBehaviour
     {
@@ -125,9 +125,8 @@ namespace Assets.Scripts.AI
         {
             if (!_isAwaitingRespawn && _killsCount > 0)
             {
-                // Equality, not at-least, is checked, so the spawn fires only while the kill count
-                // matches exactly.
-                if (_dispatcher.GetKillsCount() == _killsCount)
+                // At-least, so kills that come in the same frame and step past the count still spawn.
+                if (_dispatcher.GetKillsCount() >= _killsCount)
                 {
                     if (_killsDelay > 0)
                     {

@@ -64,7 +64,7 @@ namespace Assets.Scripts.CharState
                     
                     if (!ai.IsCanShootWhileSitting)
                     {
-                        _shootingController.SetBlocked(_controller.IsSittingNow);
+                        _shootingController.SetBlocked(!_controller.IsGrounded || _controller.IsSittingNow);
                     }
                 }
 

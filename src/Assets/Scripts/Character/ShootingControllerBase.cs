@@ -74,8 +74,8 @@ namespace Assets.Scripts.Character {
             if (LevelAnim.InProgress) {
                 return;
             }
-            if (GetShoot()) {
-                _isShooting = true;
+            _isShooting = GetShoot();
+            if (_isShooting) {
                 Shoot();
             }
         }
