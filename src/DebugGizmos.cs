@@ -12,7 +12,6 @@ public class DebugGizmos : MonoBehaviour
     private void OnDrawGizmos()
     {
         Gizmos.color = color;
-        // The sphere always has radius 1; the radius field has no effect on it.
-        Gizmos.DrawSphere(transform.position, 1.0f); // magic const
+        Gizmos.DrawSphere(transform.position, radius);
     }
 }

@@ -79,8 +79,8 @@ public class PhraseView : MonoBehaviour
 
     private void Update()
     {
-        // Space is ignored until the up animation has finished.
-        if (animationEnded && data != null && data.CaptureControl) {
+        // Space is ignored until the up animation has finished, and once the phrase is going down.
+        if (animationEnded && _animator.GetBool(controllerState) && data != null && data.CaptureControl) {
             if (Input.GetKeyDown(KeyCode.Space)) {
                 Down();
             }

@@ -77,11 +77,11 @@ namespace Assets.Scripts.Character
             }
             else
             {
+                SpawnEffect(_hitPrefab);
                 // Invulnerability applies only to hits that leave the character alive, and only
                 // when the time is positive.
                 if (_invulnerabilityTime > 0)
                 {
-                    SpawnEffect(_hitPrefab);
                     StartCoroutine(MakeInvulnerable());
                 }
             }
