@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Scripts;
 
 /// <summary>
 /// Class ActivateAnotherTrigger
@@ -12,7 +13,7 @@ public class ActivateAnotherTrigger : MonoBehaviour
     {
         // Only the player's box collider counts, so other colliders on the player do not arm the
         // target.
-        if (other.tag == "Player" && other is BoxCollider) { // check is player
+        if (other.tag == Tags.Player && other is BoxCollider) { // check is player
             target.enabled = true;
         }
     }

@@ -1,6 +1,7 @@
 #region Namespaces
 
 using UnityEngine;
+using Assets.Scripts;
 using Assets.Scripts.Character;
 #endregion
 
@@ -25,7 +26,7 @@ public class CameraFollow : MonoBehaviour
     #region Public Methods
     void Start()
     {
-        var player = GameObject.FindGameObjectWithTag("Player");
+        var player = GameObject.FindGameObjectWithTag(Tags.Player);
         var controller = player.GetComponent<PlayerController>();
         target = controller.VisualPart.transform;
     }

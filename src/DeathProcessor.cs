@@ -1,3 +1,4 @@
+using Assets.Scripts;
 using Assets.Scripts.Character;
 using Assets.Scripts.CharState;
 using UnityEngine;
@@ -42,7 +43,7 @@ public class DeathProcessor : MonoBehaviour {
         DropRigidBody(rb);
         _animationConnector.Disable();
         // Moving to the DeadEnemy layer lets collision and detection rules ignore the corpse.
-        gameObject.layer = LayerMask.NameToLayer("DeadEnemy");
+        gameObject.layer = LayerMask.NameToLayer(Layers.DeadEnemy);
         // Without this the controller would keep damping the falling body's velocity.
         _characterController.LimitVelocityInIdle = false;
         _characterController.Disable();

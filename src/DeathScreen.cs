@@ -1,4 +1,5 @@
 using System.Collections;
+using Assets.Scripts;
 using Assets.Scripts.Character;
 using UnityEngine;
 
@@ -14,7 +15,7 @@ public class DeathScreen : MonoBehaviour
 
     private void Start()
     {
-        _player = GameObject.FindGameObjectWithTag("Player").GetComponent<Damagable>();
+        _player = GameObject.FindGameObjectWithTag(Tags.Player).GetComponent<Damagable>();
         // This needs an object tagged "Player" that has a Damagable.
         _player.OnDeath += OnDeath;
     }

@@ -1,5 +1,6 @@
 using System.Collections;
 using UnityEngine;
+using Assets.Scripts;
 
 /// <summary>
 /// Starts a dialogue either on level load (no enemy spawner set) or 1.5 seconds after the spawner's
@@ -70,7 +71,7 @@ public class DialogueSpawnPoint : MonoBehaviour {
             _enemySpawner = null;
             return;
         }
-        var dlgRoot = GameObject.FindGameObjectWithTag("UI");
+        var dlgRoot = GameObject.FindGameObjectWithTag(Tags.UI);
         var dlg = (GameObject)Instantiate(_dialoguePrefab);
         var dlgScr = dlg.GetComponent<Dialogue>();
         dlgScr.Init(this);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Scripts;
 using Assets.Scripts.AI;
 using Assets.Scripts.Character;
 
@@ -51,7 +52,7 @@ public class EnemyDetection : MonoBehaviour
 
     void Start()
     {
-        _player = GameObject.FindGameObjectWithTag("Player").transform;
+        _player = GameObject.FindGameObjectWithTag(Tags.Player).transform;
         _transform = transform;
         _damagable = GetComponent<Damagable>();
         _damagable.OnHit += OnHit;
@@ -116,7 +117,7 @@ public class EnemyDetection : MonoBehaviour
                     if (Physics.Raycast(origin, transform.right,out info, _distance))
                     {
 
-                        if (info.collider.gameObject.layer == LayerMask.NameToLayer("Player"))
+                        if (info.collider.gameObject.layer == LayerMask.NameToLayer(Layers.Player))
                         {
                             IsAlerted = true;
                         }

@@ -1,3 +1,4 @@
+using Assets.Scripts;
 using Assets.Scripts.AI;
 using Assets.Scripts.Character;
 using UnityEngine;
@@ -16,7 +17,7 @@ public class Interlocutor : DisplayableOnCyllinderBase {
     }
 
     void OnTriggerEnter(Collider other) {
-        if (other.tag == "Player") {
+        if (other.tag == Tags.Player) {
             StartDialog();
         }
     }
@@ -32,7 +33,7 @@ public class Interlocutor : DisplayableOnCyllinderBase {
             // second time.
             _spawner.SetPlayed();
         }
-        var dlgRoot = GameObject.FindGameObjectWithTag("UI");
+        var dlgRoot = GameObject.FindGameObjectWithTag(Tags.UI);
         var dlg = (GameObject) Instantiate(_dialogue);
         var dlgScr = dlg.GetComponent<Dialogue>();
         dlgScr.Init(_spawner);

@@ -1,3 +1,4 @@
+using Assets.Scripts;
 using Assets.Scripts.Character;
 using UnityEngine;
 using Assets.Scripts.CharState;
@@ -30,7 +31,7 @@ public class Ladder : MonoBehaviour {
 	/// The first player to enter becomes the user; entries while climbing are ignored.
 	/// </summary>
 	private void OnTriggerEnter(Collider other) {
-		if (!_isInUse && other.tag == "Player") {
+		if (!_isInUse && other.tag == Tags.Player) {
 			_user = other.gameObject;
 			_characterController = _user.GetComponent<CharacterControllerBase>();
 			_damagable = _user.GetComponent<Damagable>();
@@ -53,7 +54,7 @@ public class Ladder : MonoBehaviour {
 	/// Leaving the trigger while climbing keeps the user, so the climb cannot lose its reference.
 	/// </summary>
 	void OnTriggerExit(Collider other) {
-		if (!_isInUse && other.tag == "Player") {
+		if (!_isInUse && other.tag == Tags.Player) {
 			_user = null;
 			_characterController = null;
 			_damagable = null;

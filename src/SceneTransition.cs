@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using System.Linq;
+using Assets.Scripts;
 
 /// <summary>
 /// Class SceneTransition
@@ -57,7 +58,7 @@ public class SceneTransition : MonoBehaviour
     {
         // The target object needs both the "Scene" tag and an exact name match; finding by tag
         // skips inactive objects.
-        var tmp = GameObject.FindGameObjectsWithTag("Scene").FirstOrDefault(go => go.name == sceneName);
+        var tmp = GameObject.FindGameObjectsWithTag(Tags.Scene).FirstOrDefault(go => go.name == sceneName);
         if (tmp != null) {
             return tmp.GetComponent<LevelAnim>();
         }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Assets.Scripts;
 
 /// <summary>
 /// Class SceneTrigger
@@ -8,7 +9,7 @@ public class SceneTrigger : SceneTransition
 {
     private void OnTriggerEnter(Collider other)
     {
-        if (other.tag == "Player" && other is BoxCollider) { // check is player
+        if (other.tag == Tags.Player && other is BoxCollider) { // check is player
             // The trigger is disabled first so that further contacts cannot start a second switch.
             collider.enabled = false;
             Switch();

@@ -1,3 +1,4 @@
+using Assets.Scripts;
 using Assets.Scripts.Character;
 using Assets.Scripts.CharState;
 using UnityEngine;
@@ -37,7 +38,7 @@ namespace Tests
             Run("2");
             Assert.Equal(Find<HealthBarVisual>().transform.Find("Blank").GetComponent<Image>().sprite,
                          Find<HealthBarVisual>().transform.Find("Filled").GetComponent<Image>().sprite);
-            GameObject panel = GameObject.FindGameObjectWithTag("UI").transform.Find("DeathPanel").gameObject;
+            GameObject panel = GameObject.FindGameObjectWithTag(Tags.UI).transform.Find("DeathPanel").gameObject;
             Run("170");
             Assert.False(panel.activeSelf);
             Assert.True(Vector3.Dot(Player.transform.up, Vector3.up) < 0.99f);

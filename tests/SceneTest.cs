@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Assets.Scripts;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -62,7 +63,7 @@ namespace Tests
 
         protected static GameObject Player
         {
-            get { return GameObject.FindGameObjectWithTag("Player"); }
+            get { return GameObject.FindGameObjectWithTag(Tags.Player); }
         }
 
         protected static void Place(GameObject go, float x, float y = 0.5f)
@@ -82,7 +83,7 @@ namespace Tests
 
         protected static GameObject Location(string name)
         {
-            return GameObject.FindGameObjectsWithTag("Scene").First(go => go.name == name);
+            return GameObject.FindGameObjectsWithTag(Tags.Scene).First(go => go.name == name);
         }
 
         /// <summary>

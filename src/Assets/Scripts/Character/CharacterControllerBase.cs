@@ -98,7 +98,7 @@ namespace Assets.Scripts.Character
             }
             // The grounding ray runs downward from the pivot and is as long as the distance to the
             // ground check.
-            int layerMask = 1 << LayerMask.NameToLayer("Ground");
+            int layerMask = 1 << LayerMask.NameToLayer(Layers.Ground);
 
             RaycastHit hit;
             float circleCheckRadius = (GroundCheck.position - _transform.position).magnitude;
@@ -166,7 +166,7 @@ namespace Assets.Scripts.Character
                 // jumping.
                 if (!_isJumpingNow)
                 {
-                    checkMask |= 1 << LayerMask.NameToLayer("Ground");
+                    checkMask |= 1 << LayerMask.NameToLayer(Layers.Ground);
                 }
                 Vector3 spherePos = Vector3.Lerp(_transform.position, GroundCheck.position, 0.2f);
                 _isObstacle = Physics.Raycast(

@@ -94,8 +94,8 @@ namespace Assets.Scripts.Character {
 
             // Enemy bullets go on EnemyBullet so layer rules can keep them from hitting other
             // enemies.
-            if (gameObject.layer == LayerMask.NameToLayer("Enemy")) {
-                bullet.layer = LayerMask.NameToLayer("EnemyBullet");
+            if (gameObject.layer == LayerMask.NameToLayer(Layers.Enemy)) {
+                bullet.layer = LayerMask.NameToLayer(Layers.EnemyBullet);
             }
 
             var bltScr = bullet.GetComponent<Bullet>();

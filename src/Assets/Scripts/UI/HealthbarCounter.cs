@@ -12,7 +12,7 @@ namespace Assets.Scripts.UI
         private void Start()
         {
             // Needs an object tagged Player with a Damagable component present when this starts.
-            _damagable = GameObject.FindGameObjectWithTag("Player").GetComponent<Damagable>();
+            _damagable = GameObject.FindGameObjectWithTag(Tags.Player).GetComponent<Damagable>();
         }
  
         // Update is called once per frame
