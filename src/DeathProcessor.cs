@@ -39,8 +39,7 @@ public class DeathProcessor : MonoBehaviour {
     private void ProcessDeath() {
         // Unsubscribes at once so a second death event cannot drop the body twice.
         _damagable.OnDeath -= ProcessDeath;
-        var rb = rigidbody;
-        DropRigidBody(rb);
+        DropRigidBody(rigidbody);
         _animationConnector.Disable();
         // Moving to the DeadEnemy layer lets collision and detection rules ignore the corpse.
         gameObject.layer = LayerMask.NameToLayer(Layers.DeadEnemy);

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class DialogueManager : MonoBehaviour
 {
-    private PhraseView PhraseView1;
+    private PhraseView _firstPhraseView;
     [SerializeField] private Dialogue _activeDialogue;
     [SerializeField] private PhraseView LeftPhraseView;
     [SerializeField] private PhraseView RightPhraseView;
@@ -33,7 +33,7 @@ public class DialogueManager : MonoBehaviour
     /// <summary>
     /// Sequence counter.
     /// </summary>
-    private int num = -1;
+    private int _phraseIndex = -1;
 
     /// <summary>
     /// Determine whether dialogue show sequence is active.
@@ -44,7 +44,7 @@ public class DialogueManager : MonoBehaviour
     {
         // Ended watches only the first PhraseView found among the children, which may not be the
         // panel in use.
-        PhraseView1 = GetComponentInChildren<PhraseView>();
+        _firstPhraseView = GetComponentInChildren<PhraseView>();
     }
 
     /// <summary>
@@ -55,8 +55,8 @@ public class DialogueManager : MonoBehaviour
     {
         get
         {
-            return !PhraseView1.IsShowing()
-                   && num == _activeDialogue.Phrases.Count - 1;
+            return !_firstPhraseView.IsShowing()
+                   && _phraseIndex == _activeDialogue.Phrases.Count - 1;
         }
     }
 
@@ -72,12 +72,12 @@ public class DialogueManager : MonoBehaviour
 
         ShowingDialog = true;
         _activeDialogue = dialogue;
-        num = -1;
+        _phraseIndex = -1;
     }
 
     private void Reset()
     {
-        num = -1;
+        _phraseIndex = -1;
     }
 
     /// <summary>
@@ -161,12 +161,12 @@ public class DialogueManager : MonoBehaviour
         // The next phrase starts only when every panel has finished, so two panels never show at
         // once.
         if (ShowingDialog && !ShowingPhrase()
-            && num + 1 <= _activeDialogue.Phrases.Count - 1) {
-            num++;
-            ShowPhrase(_activeDialogue.Phrases[num], num == _activeDialogue.Phrases.Count - 1);
+            && _phraseIndex + 1 <= _activeDialogue.Phrases.Count - 1) {
+            _phraseIndex++;
+            ShowPhrase(_activeDialogue.Phrases[_phraseIndex], _phraseIndex == _activeDialogue.Phrases.Count - 1);
         }
         else if (_activeView != null && !_activeView.IsShowing() && _activeDialogue != null
-                 && num >= _activeDialogue.Phrases.Count - 1) {
+                 && _phraseIndex >= _activeDialogue.Phrases.Count - 1) {
             // end
             _activeDialogue.OnEnd();
             _activeView = null;

@@ -11,26 +11,26 @@ public class HealthBarVisual : MonoBehaviour
 
 	private Damagable _player;
 	private Slider _slider;
-	private int _buf = -1;
-	private Sprite _filledBuf;
+	private int _shownHealth = -1;
+	private Sprite _filledSprite;
 
 	void Start()
 	{
 		_slider = GetComponent<Slider>();
 		_player = FindObjectOfType<PlayerController>().GetComponent<Damagable>();
-		_filledBuf = Filled.sprite;
+		_filledSprite = Filled.sprite;
 	}
 
 	void Update()
 	{
-		// Only redraws when health changes; _buf starts at -1 so the first frame always draws.
-		if (_buf == _player.Health) return;
+		// Only redraws when health changes; _shownHealth starts at -1 so the first frame always draws.
+		if (_shownHealth == _player.Health) return;
 
-		_buf = _player.Health;
+		_shownHealth = _player.Health;
 
 		// The slider shows health minus one, never below 0, e.g. health 3 fills 2 steps.
 		_slider.value = Math.Max(0, _player.Health - 1);
 		// At zero health the filled image shows the blank sprite.
-		Filled.sprite = _player.Health < 1 ? Blank.sprite : _filledBuf;
+		Filled.sprite = _player.Health < 1 ? Blank.sprite : _filledSprite;
 	}
 }

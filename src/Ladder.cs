@@ -44,9 +44,9 @@ public class Ladder : MonoBehaviour {
 	private bool IsFromDown {
 		get {
 			if (_user == null) return false;
-			var distUpFromDown = (GetUserFoots() - _downPoint).sqrMagnitude;
-			var distDownFromUp = (GetUserFoots() - _upPoint).sqrMagnitude;
-			return distDownFromUp > distUpFromDown;
+			var distDown = (GetUserFoots() - _downPoint).sqrMagnitude;
+			var distUp = (GetUserFoots() - _upPoint).sqrMagnitude;
+			return distUp > distDown;
 		}
 	}
 

@@ -65,7 +65,7 @@ public class LevelAnim : MonoBehaviour
             physGO.name = "physics";
             // A level turned 180 degrees about Y has its physics shifted back by half a platform
             // length so it lines up with the mirrored visuals.
-            if (Mathf.Approximately(transform.localRotation.eulerAngles.y, Mathf.Abs(180))) {
+            if (Mathf.Approximately(transform.localRotation.eulerAngles.y, 180f)) {
                 // rotated
                 physGO.transform.localPosition = new Vector3(-LevelSetup.Instance.PlatformLength() / 2, 0, 0);
             }

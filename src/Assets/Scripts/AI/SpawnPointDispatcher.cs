@@ -31,30 +31,30 @@ namespace Assets.Scripts.AI
 
         public int GetKillsCount()
         {
-            int fakeDeathCount = 0;
+            int killsCount = 0;
             foreach (Damagable damagable in _enemies)
             {
                 if (!damagable.Alive)
                 {
-                    fakeDeathCount++;
+                    killsCount++;
                 }
             }
-            return fakeDeathCount;
+            return killsCount;
         }
 
         public bool IsAllKilled()
         {
-            int realKillCount = 0;
+            int killsCount = 0;
             foreach (Damagable damagable in _enemies)
             {
                 if (!damagable.Alive)
                 {
-                    realKillCount++;
+                    killsCount++;
                 }
             }
             // This compares dead enemies with the number of spawn points, so it assumes one enemy
             // per point.
-            return realKillCount == _spawnPoints.Length;
+            return killsCount == _spawnPoints.Length;
         }
 
         public void CleanUp()

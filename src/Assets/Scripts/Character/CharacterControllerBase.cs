@@ -101,8 +101,8 @@ namespace Assets.Scripts.Character
             int layerMask = 1 << LayerMask.NameToLayer(Layers.Ground);
 
             RaycastHit hit;
-            float circleCheckRadius = (GroundCheck.position - _transform.position).magnitude;
-            bool isGroundedRust = Physics.Raycast(_transform.position, Vector3.down, out hit, circleCheckRadius, layerMask);
+            float groundCheckDistance = (GroundCheck.position - _transform.position).magnitude;
+            bool isGroundHit = Physics.Raycast(_transform.position, Vector3.down, out hit, groundCheckDistance, layerMask);
              
             if (IsGrounded)
             {
@@ -127,20 +127,20 @@ namespace Assets.Scripts.Character
             {
                 _isGrounded = false;
             }
-            if (isGroundedRust)
+            if (isGroundHit)
             {
                 _isJumpingNow = false;
             }
 
             // Leaving ground is delayed by 0.2 s, so brief ray misses still count as grounded and
             // still allow a jump.
-            if (!isGroundedRust && IsGrounded)
+            if (!isGroundHit && IsGrounded)
             {
                 StartCoroutine(SetUngrounded());
             }
             else
             {
-                _isGrounded = isGroundedRust;
+                _isGrounded = isGroundHit;
             }
 
             _isObstacle = false;
@@ -151,7 +151,7 @@ namespace Assets.Scripts.Character
          
             if (isOnFloorNow)
             {
-                int checkMask = (int)_obstaclesLayerMaks;
+                int checkMask = _obstaclesLayerMaks;
                 Vector3 direction = transform.right;
                 // The first ray runs near the feet against obstacle layers only.
                 Vector3 groundPos = Vector3.Lerp(_transform.position, GroundCheck.position, 0.8f);
@@ -168,9 +168,9 @@ namespace Assets.Scripts.Character
                 {
                     checkMask |= 1 << LayerMask.NameToLayer(Layers.Ground);
                 }
-                Vector3 spherePos = Vector3.Lerp(_transform.position, GroundCheck.position, 0.2f);
+                Vector3 bodyPos = Vector3.Lerp(_transform.position, GroundCheck.position, 0.2f);
                 _isObstacle = Physics.Raycast(
-                    spherePos, direction, .85f,checkMask
+                    bodyPos, direction, .85f,checkMask
                     );
             }
         }
@@ -190,7 +190,7 @@ namespace Assets.Scripts.Character
                 return;
             }
             Gizmos.color = Color.red;
-            Gizmos.DrawLine(transform.position, rigidbody.velocity + (Vector3)transform.position);
+            Gizmos.DrawLine(transform.position, rigidbody.velocity + transform.position);
         }
 
         void OnGUI()
